@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Sprite set for the donate button, keyed by DonateSpritesEnum.
+/// </summary>
+public class DonateSprites : Sprites<DonateSpritesEnum>
+{
+}

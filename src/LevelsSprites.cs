@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Sprite lookup keyed by LevelsSpritesEnum, built on the generic base.
+/// </summary>
+public  class LevelsSprites : Sprites<LevelsSpritesEnum>
+{
+    
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Sprite set for chapter purchase buttons, keyed by PurchaseItemsSpritesEnum.
+/// </summary>
+public class PurchaseItemsSprites : Sprites<PurchaseItemsSpritesEnum> {
+}

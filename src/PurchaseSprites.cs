@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Sprite set for hint purchase buttons, keyed by PurchaseSpritesEnum.
+/// </summary>
+public class PurchaseSprites : Sprites<PurchaseSpritesEnum> {
+}
