@@ -185,7 +185,7 @@ namespace Assets.Scripts.DownloadManagerNS
 
         private System.Threading.Timer timer;
 
-        private static void TimerCallback(Object state)
+        private static void TimerCallback(object state)
         {            
             Debug.Log("Timer for download day level for update!!!");
             DownloadRess(RES_LINKUPDATE, RES_updateressname);

@@ -1,0 +1,7 @@
+/// <summary>
+/// A sprite that draws its text into its own texture.
+/// </summary>
+public interface ITextSprite
+{
+    string Text { get; set; }
+}

@@ -1,0 +1,64 @@
+// Stand-in of the Unity engine's Rect for running the game's scripts off the engine.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Rect : IEquatable<Rect>
+    {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
+
+        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
+
+        public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
+        public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
+        public Vector2 center
+        {
+            get { return new Vector2(x + width / 2f, y + height / 2f); }
+            set { x = value.x - width / 2f; y = value.y - height / 2f; }
+        }
+        public Vector2 min { get { return new Vector2(xMin, yMin); } set { xMin = value.x; yMin = value.y; } }
+        public Vector2 max { get { return new Vector2(xMax, yMax); } set { xMax = value.x; yMax = value.y; } }
+
+        // As in the engine, xMin is x and xMax is x + width even when width is negative; setting one keeps the other edge.
+        public float xMin { get { return x; } set { float oldMax = xMax; x = value; width = oldMax - x; } }
+        public float yMin { get { return y; } set { float oldMax = yMax; y = value; height = oldMax - y; } }
+        public float xMax { get { return x + width; } set { width = value - x; } }
+        public float yMax { get { return y + height; } set { height = value - y; } }
+
+        public bool Contains(Vector2 point) { return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax; }
+        public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
+        public bool Contains(Vector3 point, bool allowInverse)
+        {
+            if (!allowInverse)
+                return Contains(point);
+            bool inX = (width < 0f && point.x <= xMin && point.x > xMax) || (width >= 0f && point.x >= xMin && point.x < xMax);
+            bool inY = (height < 0f && point.y <= yMin && point.y > yMax) || (height >= 0f && point.y >= yMin && point.y < yMax);
+            return inX && inY;
+        }
+
+        public bool Overlaps(Rect other)
+        {
+            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
+        }
+
+        public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
+        public static bool operator !=(Rect a, Rect b) { return !(a == b); }
+
+        public bool Equals(Rect o) { return x.Equals(o.x) && y.Equals(o.y) && width.Equals(o.width) && height.Equals(o.height); }
+        public override bool Equals(object other) { return other is Rect r && Equals(r); }
+        public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
+
+        public override string ToString()
+        {
+            CultureInfo c = CultureInfo.InvariantCulture;
+            return "(x:" + x.ToString("F2", c) + ", y:" + y.ToString("F2", c) + ", width:" + width.ToString("F2", c) + ", height:" + height.ToString("F2", c) + ")";
+        }
+    }
+}
