@@ -220,12 +220,12 @@ namespace UnityEngine
 
         internal static void RunFrame()
         {
-            Input.DeliverMouse();
             foreach (var b in ActiveBehaviours().Where(b => b.enabled && b.awoken && !b.started))
             {
                 b.started = true;
                 Send(b, "Start");
             }
+            Input.DeliverMouse();
             foreach (var b in ActiveBehaviours().Where(b => b.started))
                 if (b.enabled && !b.destroyed && b.go.activeInHierarchy)
                     Send(b, "Update");
