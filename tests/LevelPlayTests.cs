@@ -34,3 +34,158 @@ public class LevelPlayTests : GameTest
         Assert.True(LevelCompletedAction.LevelMenuShown);
     }
 }
+
+public class BoardTests : GameTest
+{
+    private static Sprite SpriteOf(LazerGameObj piece)
+    {
+        return piece.GetComponent<SpriteRenderer>().sprite;
+    }
+
+    [Fact]
+    public void APieceDroppedOnAnOccupiedCellOrOffTheBoardGoesBackAndAFixedPieceDoesNotMove()
+    {
+        Play(ChapterId.Basic, 2);
+        var mirror = PieceAt(2, 3);
+        var home = mirror.transform.position;
+
+        Drag(2, 3, 5, 3);
+        Drag(2, 3, 9, 9);
+        Drag(0, 0, 1, 1);
+
+        Assert.Equal(new Vector2(2, 3), mirror.GamePosition);
+        Assert.True(Vector3.Distance(home, mirror.transform.position) < 0.001f);
+        Assert.Equal(ObjectType.LaserSource, PieceAt(0, 0).ObjectType);
+
+        Drag(2, 3, 3, 0);
+        Assert.True(PieceAt(3, 0).IsActive);
+        Assert.True(Vector3.Distance(CellCenter(3, 0), mirror.transform.position) < 0.001f);
+    }
+
+    [Fact]
+    public void ATapTurnsEveryPieceOfThatButtonItsPortsAndItsShadow()
+    {
+        Play(ChapterId.Basic, 3);
+        var mirror = PieceAt(3, 0);
+        var shadow = mirror.transform.FindChild("NotRotatedElements/ElemShadow").GetComponent<SpriteRenderer>();
+        Assert.Equal("mirror_shadow_3", shadow.sprite.name);
+        Assert.Equal(0, PieceAt(3, 3).IncomigLazers);
+
+        Tap(3, 0);
+
+        Assert.Equal(360, mirror.Rotation);
+        Assert.Equal("mirror_shadow_default", shadow.sprite.name);
+        Assert.Contains(mirror.Ports, p => p.Direction == new Vector2(0, 1));
+        Assert.Equal(1, PieceAt(3, 3).IncomigLazers);
+        Assert.True(LevelCompletedAction.IsCompleted);
+    }
+
+    [Fact]
+    public void TeleportsCarryTheBeamToTheirPartner()
+    {
+        Play(ChapterId.Basic, 5);
+        Assert.True(PieceAt(4, 3).IsActive);
+        Drag(1, 3, 5, 3);
+        Assert.Equal(1, PieceAt(5, 0).IncomigLazers);
+        Assert.Equal("receiver_1", SpriteOf(PieceAt(5, 0)).name);
+    }
+
+    [Fact]
+    public void OnAnXRayLevelABeamThatHitsNothingWrapsAround()
+    {
+        Play(ChapterId.Classic, 4);
+        Assert.True(GameField.IsXRayLevel);
+        Drag(4, 3, 0, 0);
+        Assert.Equal(1, PieceAt(0, 2).IncomigLazers);
+        Assert.NotNull(PieceAt(2, 0).Ports.Single()._ray2);
+    }
+
+    [Fact]
+    public void AReceiverCountsItsBeamsAndOneNeedingNoneMustStayDark()
+    {
+        Play(ChapterId.Basic, 4);
+        Drag(1, 2, 3, 0);
+        Assert.Equal(1, PieceAt(3, 1).IncomigLazers);
+        Assert.Equal("receiver_1", SpriteOf(PieceAt(3, 1)).name);
+        Assert.Equal(1, PieceAt(0, 3).IncomigLazers);
+        Assert.False(LevelCompletedAction.IsCompleted);
+
+        Drag(5, 1, 3, 3);
+        Assert.Equal(2, PieceAt(3, 1).IncomigLazers);
+        Assert.Equal("receiver_2", SpriteOf(PieceAt(3, 1)).name);
+        Assert.Equal(0, PieceAt(0, 3).IncomigLazers);
+        Assert.True(LevelCompletedAction.IsCompleted);
+    }
+
+    [Fact]
+    public void ACompletedLevelSavesOnceRunsTheFinalEffectTakesNoMoreMovesAndAsksForTheWinFlow()
+    {
+        Play(ChapterId.Basic, 1);
+        Drag(5, 3, 3, 0);
+        var effect = PieceAt(3, 2).transform.FindChild("FinalFireEffect").GetComponent<RotateAround>();
+        Assert.True(effect.rotate);
+        Assert.True(LoggedLine("PlayOneShot levelcomplited1"));
+        Assert.Equal(2, PlayerPrefs.GetInt("level_0/0"));
+        Assert.Equal(3, PlayerPrefs.GetInt("Points"));
+
+        Drag(3, 0, 5, 3);
+        Assert.NotNull(PieceAt(3, 0));
+        Assert.False(LevelCompletedAction.LevelMenuShown);
+        EngineHost.RunFor(Constants.DelayAfterCompleted);
+        Assert.True(LevelCompletedAction.LevelMenuShown);
+        Assert.Equal(3, LevelsManager.Instance.Points);
+    }
+
+    [Fact]
+    public void ADayLevelLoadsFromADownloadedFileWhenThereIsOne()
+    {
+        var date = new System.DateTime(2026, 12, 5);
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, DayLevelsManager.GetLevelFileName(date, 0)),
+            File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources/Levels/Basic/level5.xml")));
+        var level = new Level(ChapterId.Day, 0, 1, "", DayLevelsManager.GetLevelFilePath(date, 0));
+
+        var board = LevelsManager.Instance.LoadLevel(level);
+
+        Assert.Contains(board.Cells, c => c.Obj.ObjectType == ObjectType.Teleport);
+        Assert.Equal(4, LevelsManager.Instance.LoadLevel(new Level(ChapterId.Day, 0, 1, "", DayLevelsManager.GetLevelFilePath(date.AddDays(1), 0))).Cells.Length);
+    }
+}
+
+public class ExampleTests : GameTest
+{
+    private static string RunExample(params string[] args)
+    {
+        var output = new StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(output);
+        try
+        {
+            System.Reflection.Assembly.Load("Example").EntryPoint.Invoke(null, new object[] { args });
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
+    [Fact]
+    public void TheExampleSolvesALevelWithTheMovesGiven()
+    {
+        var output = RunExample("Basic", "1", "5,3>3,0");
+        Assert.Contains("Receiver at 3,2: 1 of 1 beams", output);
+        Assert.Contains("level completed", output);
+        Assert.Contains("points saved: 3", output);
+        Assert.Contains("next: win menu", output);
+    }
+
+    [Fact]
+    public void TheExampleLeavesALevelUnsolved()
+    {
+        var output = RunExample("Classic", "2", "2,3>3,0");
+        Assert.Contains("Mirror at 3,0: lit (moveable)", output);
+        Assert.Contains("Receiver at 5,3: 0 of 1 beams", output);
+        Assert.Contains("level not completed", output);
+        Assert.Contains("next: LevelsWithHint", output);
+    }
+}
