@@ -456,7 +456,8 @@ public class MainSceneScript : MonoBehaviour
         List<MovingObject> endedMoving = null;
         foreach (MovingObject movingObject in movingObjects)
         {
-            movingObject.MoveToOneStep();
+            if (!movingObject.MoveIsEnded)
+                movingObject.MoveToOneStep();
             if (movingObject.MoveIsEnded)
             {
                 if (endedMoving == null)
