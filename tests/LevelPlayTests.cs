@@ -151,6 +151,43 @@ public class BoardTests : GameTest
     }
 }
 
+public class StatusPanelTests : GameTest
+{
+    private static GameObject Panel<T>(params string[] labels) where T : MonoBehaviour
+    {
+        return Build(typeof(T).Name, null, p =>
+        {
+            foreach (var label in labels)
+                Text(label, p.transform);
+            p.AddComponent<T>();
+        });
+    }
+
+    [Fact]
+    public void TheStatusPanelsShowTheLevelAndFollowTheHintCount()
+    {
+        ShopManager.GiveHints(3);
+        Play(ChapterId.Basic, 2);
+        var hints = Panel<HintGameStatusPanel>("LevelLabel", "HintCountLabel");
+        var status = Panel<GameStatusPanel>("LevelLabel");
+        EngineHost.Frame();
+        Assert.Equal("2", hints.transform.Find("LevelLabel").guiText.text);
+        Assert.Equal("3", hints.transform.Find("HintCountLabel").guiText.text);
+        Assert.Equal("Basic/2", status.transform.Find("LevelLabel").guiText.text);
+
+        ShopManager.TakeHint();
+        Assert.Equal("2", hints.transform.Find("HintCountLabel").guiText.text);
+        Soomla.Store.StoreInventory.GiveItem("hint_inf", 1);
+        ShopManager.TakeHint();
+        Assert.Equal(" *", hints.transform.Find("HintCountLabel").guiText.text);
+
+        SceneSharingInfo.CurrentChapter = ChapterId.Day;
+        var day = Panel<HintGameStatusPanel>("LevelLabel", "HintCountLabel");
+        EngineHost.Frame();
+        Assert.Equal("0", day.transform.Find("LevelLabel").guiText.text);
+    }
+}
+
 public class ExampleTests : GameTest
 {
     private static string RunExample(params string[] args)
