@@ -14,6 +14,7 @@ public class Calendar : MonoBehaviour {
   public GameObject HeaderLabel;
   public GameObject ButtonNext;
   public GameObject ButtonPrev;
+  public GameObject ButtonReload;
 
   public int MonthFrom;
   public int YearFrom;
@@ -56,6 +57,9 @@ public class Calendar : MonoBehaviour {
 
     CalendarDayButton btnN = ButtonNext.GetComponent<CalendarDayButton>();
     btnN.eventButtonPressedUp += new MonthChangeButtonPressed(btnPressedUp);
+
+    CalendarDayButton btnR = ButtonReload.GetComponent<CalendarDayButton>();
+    btnR.eventButtonPressedUp += new MonthChangeButtonPressed(btnPressedUp);
 
     for(Int32 i = 0; i < DayLabels.Length; i++) {
       CalendarDayButton btn = DayLabels[i].GetComponent<CalendarDayButton>();

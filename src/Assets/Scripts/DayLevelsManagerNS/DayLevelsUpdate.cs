@@ -14,8 +14,7 @@ namespace Assets.Scripts.DayLevelsManagerNS
     public static class DayLevelsUpdate
     {
         /// <summary>
-        /// Filled by Init and never cleared, so a second Run in the same session makes Add throw on
-        /// a repeated update name.
+        /// Filled by Init from the list being run.
         /// </summary>
         private static Dictionary<string, List<string>> _dict = new Dictionary<string, List<string>>();
 
@@ -35,9 +34,7 @@ namespace Assets.Scripts.DayLevelsManagerNS
 
         public static void RemoveMonthDayLevels(DateTime dt)
         {
-            // Year and month are joined with no padding, so January 2021 gives "20211", which also
-            // matches names containing "202110" through "202112".
-            string strCheck = string.Format("{0}{1}", dt.Year, dt.Month);
+            string strCheck = string.Format("{0}{1:D2}", dt.Year, dt.Month);
             DirectoryInfo dir = new DirectoryInfo(DayLevelsManager.GetAppDataPath());
             FileInfo[] files = dir.GetFiles();
             foreach (var f in files)
@@ -92,6 +89,7 @@ namespace Assets.Scripts.DayLevelsManagerNS
         /// </summary>
         private static void Init(string fname)
         {
+            _dict.Clear();
 
             string content = null;
             try
