@@ -30,16 +30,7 @@ public static class Utils {
     }
 
     public static T GetComponentChecked<T>(this Component component) where T : Component {
-        if (component == null) {
-            Debug.LogError(string.Format("GetComponentChecked: no object to look for {0} on", typeof(T).Name));
-            return null;
-        }
-        var result = component.GetComponent<T>();
-        if (result == null) {
-            Debug.LogError(string.Format("Component {0} not found on object {1}", typeof(T).Name, component.name));
-            return null;
-        }
-        return result;
+        return GetComponentChecked<T>(component == null ? null : component.gameObject);
     }
 
     public static T GetComponentChecked<T>(this GameObject gameObject) where T : Component {
