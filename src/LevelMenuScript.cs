@@ -24,10 +24,12 @@ public class LevelMenuScript : MonoBehaviour
     private bool _isLocked;
     void Start()
     {
-        // The index runs before the range check, so an index past the chapter's level list fails
-        // here.
-        _level = LevelsManager.Instance.GetLevels(SceneSharingInfo.CurrentChapter)[btnNumLevel];
-        _isLocked = LevelsManager.Instance.IsLevelLocked(_level);
+        // Only a button in range (0 to 20) has a level; one in range past the level list still fails here.
+        if (IsValidLevelIndex())
+        {
+            _level = LevelsManager.Instance.GetLevels(SceneSharingInfo.CurrentChapter)[btnNumLevel];
+            _isLocked = LevelsManager.Instance.IsLevelLocked(_level);
+        }
         _soundScript = SoundScript.GetInstance();
 
         GameObject go;

@@ -198,6 +198,11 @@ namespace Assets.Scripts.DownloadManagerNS
             
         }
 
+        // Explicit, so that the first call to Init creates Instance and starts its timer.
+        static DownloadManager()
+        {
+        }
+
         private DownloadManager()
         {
             timer = new System.Threading.Timer(TimerCallback, null, 5000, 1200000); // каждые 20 мин
