@@ -111,15 +111,7 @@ public class SoundScript : MonoBehaviour
 
    public void PlayMenuTheme()
    {
-      if (_backgroundMusic.clip == _menuTheme)
-      {
-         return;
-      }
-
-      _backgroundMusic.Stop();
-      _backgroundMusic.clip = _menuTheme;
-      _backgroundMusic.loop = true;
-      _backgroundMusic.Play();
+      PlayLevelTheme();
    }
 
    public void PlayWinTheme()

@@ -97,7 +97,7 @@ public class MenuTests : GameTest
         MainMenu(AllButDay);
 
         Assert.Equal("12", TextOf("StatusPanel/CrystalCount"));
-        Assert.True(LoggedLine("AudioSource.Play music_menu"));
+        Assert.True(LoggedLine("AudioSource.Play level-theme"));
         Assert.Equal(1, PlayerPrefs.GetInt("SocialSignInTry"));
         Assert.False(SceneSharingInfo.ReturnToMainMenuFromGame);
         Assert.False(LoggedLine("глав"));

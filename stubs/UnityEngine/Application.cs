@@ -114,7 +114,7 @@ namespace UnityEngine
     {
         private static void Write(string line)
         {
-            EngineHost.Log.Add(line);
+            EngineHost.Log.Enqueue(line);
             Console.WriteLine(line);
         }
 

@@ -2,6 +2,7 @@
 // to run frames, size the screen, press keys, move and press the mouse, type into the keyboard and build
 // the objects of each scene the game loads.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -19,8 +20,8 @@ namespace UnityEngine
 
         public static bool QuitRequested;
 
-        /// <summary>Every line that Debug.Log and its kin wrote.</summary>
-        public static readonly List<string> Log = new List<string>();
+        /// <summary>Every line that Debug.Log and its kin wrote, from any thread.</summary>
+        public static readonly ConcurrentQueue<string> Log = new ConcurrentQueue<string>();
 
         /// <summary>When set, a frame in which a script threw ends by throwing that error.</summary>
         public static bool ThrowScriptErrors = true;
