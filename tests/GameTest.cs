@@ -41,6 +41,8 @@ public abstract class GameTest : IDisposable
         Soomla.Billing.Bought.Clear();
         GooglePlayGames.PlayGamesPlatform.TestAccount = null;
         GooglePlayGames.PlayGamesPlatform.Scores.Clear();
+        SceneSharingInfo.ReturnToMainMenuFromGame = false;
+        SceneSharingInfo.ReturnToCalendarFromPurchase = false;
         Restart();
     }
 
