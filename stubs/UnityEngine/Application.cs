@@ -114,7 +114,8 @@ namespace UnityEngine
     {
         private static void Write(string line)
         {
-            EngineHost.Log.Add(line);
+            lock (EngineHost.Log) // scripts log from timer threads too
+                EngineHost.Log.Add(line);
             Console.WriteLine(line);
         }
 
