@@ -205,6 +205,8 @@ namespace Assets.Scripts.DownloadManagerNS
 
         public static void Init()
         {
+            // Reading Instance creates the manager, whose constructor starts the update timer.
+            var manager = Instance;
         }
 
         
