@@ -18,6 +18,8 @@ public abstract class GameTest : IDisposable
     internal static void UseTestDataFolder()
     {
         Environment.SetEnvironmentVariable("UNITY_STANDIN_DATA", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+        // Unless a test serves, the game's requests (the download timer's too) go to a closed port of this machine.
+        System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:1/");
     }
 
     protected GameTest()
@@ -41,6 +43,7 @@ public abstract class GameTest : IDisposable
         Soomla.Billing.Bought.Clear();
         GooglePlayGames.PlayGamesPlatform.TestAccount = null;
         GooglePlayGames.PlayGamesPlatform.Scores.Clear();
+        GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
         SceneSharingInfo.ReturnToMainMenuFromGame = false;
         SceneSharingInfo.ReturnToCalendarFromPurchase = false;
         Restart();

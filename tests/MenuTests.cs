@@ -12,12 +12,6 @@ public class MenuTests : GameTest
     static readonly ChapterId[] AllButDay = { ChapterId.Basic, ChapterId.Classic, ChapterId.Advance, ChapterId.Royal, ChapterId.Final, ChapterId.Extra };
     static readonly Color Orange = new Color32(255, 182, 0, 255);
 
-    public MenuTests()
-    {
-        // The download manager's timer asks its server after 5 s: a closed local port keeps that off the network.
-        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
-    }
-
     static void Sprites<T, TEnum>(GameObject g) where T : Sprites<TEnum> where TEnum : struct
     {
         g.AddComponent<T>().sprites = Enum.GetNames(typeof(TEnum)).Select(n => new SpriteEx(n, Named(n))).ToArray();

@@ -198,11 +198,6 @@ namespace Assets.Scripts.DownloadManagerNS
             
         }
 
-        // Explicit, so that the first call to Init creates Instance and starts its timer.
-        static DownloadManager()
-        {
-        }
-
         private DownloadManager()
         {
             timer = new System.Threading.Timer(TimerCallback, null, 5000, 1200000); // каждые 20 мин
@@ -210,6 +205,8 @@ namespace Assets.Scripts.DownloadManagerNS
 
         public static void Init()
         {
+            // Reading Instance creates the manager, whose constructor starts the update timer.
+            var manager = Instance;
         }
 
         
