@@ -39,11 +39,6 @@ namespace GooglePlayGames
             get { return user; }
         }
 
-        public bool IsAuthenticated()
-        {
-            return user.authenticated;
-        }
-
         public void SignOut()
         {
             user.SignOut();

@@ -11,11 +11,6 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
         public static RuntimePlatform platform
         {
             get { return RuntimePlatform.Android; }
@@ -90,11 +85,6 @@ namespace UnityEngine
 
         public static int frameCount { get; private set; }
 
-        public static float realtimeSinceStartup
-        {
-            get { return time; }
-        }
-
         internal static void Advance(float dt)
         {
             deltaTime = dt;
@@ -123,19 +113,10 @@ namespace UnityEngine
             Write(message == null ? "Null" : message.ToString());
         }
 
-        public static void LogWarning(object message)
-        {
-            Write("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             Write("Error: " + message);
         }
 
-        public static void LogException(Exception exception)
-        {
-            Write("Exception: " + exception);
-        }
     }
 }

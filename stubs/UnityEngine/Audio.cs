@@ -35,7 +35,6 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static float volume = 1;
-        public static bool pause;
     }
 
     public class ParticleSystem : Component

@@ -24,11 +24,6 @@ namespace UnityEngine
             get { return Screen.width / (float)Screen.height; }
         }
 
-        public int pixelWidth
-        {
-            get { return Screen.width; }
-        }
-
         public int pixelHeight
         {
             get { return Screen.height; }
@@ -56,10 +51,5 @@ namespace UnityEngine
             return ViewportToWorldPoint(ScreenToViewportPoint(screen));
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 world)
-        {
-            var v = WorldToViewportPoint(world);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
     }
 }

@@ -92,10 +92,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
-        {
-            get { return _enabled && go.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -105,11 +101,6 @@ namespace UnityEngine
             var co = new Coroutine(this, routine);
             Runtime.StartCoroutine(co);
             return co;
-        }
-
-        public void StopAllCoroutines()
-        {
-            Runtime.StopCoroutines(this);
         }
 
         public void Invoke(string methodName, float time)
@@ -123,10 +114,6 @@ namespace UnityEngine
             Runtime.Send(this, methodName);
         }
 
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     public sealed class Coroutine

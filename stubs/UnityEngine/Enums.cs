@@ -129,12 +129,6 @@ namespace UnityEngine
         LinuxPlayer = 13,
     }
 
-    public enum FilterMode
-    {
-        Point,
-        Bilinear,
-        Trilinear,
-    }
 
     public enum TextureWrapMode
     {

@@ -29,24 +29,5 @@ namespace UnityEngine
             return layerName != null && layers.TryGetValue(layerName, out layer) ? layer : -1;
         }
 
-        public static string LayerToName(int layer)
-        {
-            foreach (KeyValuePair<string, int> kv in layers)
-                if (kv.Value == layer)
-                    return kv.Key;
-            return "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer != -1)
-                    mask |= 1 << layer;
-            }
-            return mask;
-        }
     }
 }

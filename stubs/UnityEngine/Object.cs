@@ -108,9 +108,5 @@ namespace UnityEngine
             return typed;
         }
 
-        public static Object FindObjectOfType(Type type)
-        {
-            return FindObjectsOfType(type).FirstOrDefault();
-        }
     }
 }

@@ -15,11 +15,6 @@ namespace UnityEngine
             set { _material = value; }
         }
 
-        public Material sharedMaterial
-        {
-            get { return material; }
-            set { material = value; }
-        }
     }
 
     public class SpriteRenderer : Renderer

@@ -10,8 +10,6 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }             // in the texture's pixels
         public Rect textureRect { get { return rect; } }   // no atlas packing: the same as rect
-        public Vector2 textureRectOffset { get { return Vector2.zero; } }
-        public bool packed { get { return false; } }
         public Vector2 pivot { get; private set; }         // in pixels from the rect's bottom-left, as the engine reports it
         public float pixelsPerUnit { get; private set; }
 

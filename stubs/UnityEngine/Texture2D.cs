@@ -15,7 +15,6 @@ namespace UnityEngine
         public TextureFormat format { get; private set; }
         public bool mipmap { get; private set; }
         public bool linear { get; private set; }
-        public int applyCount { get; private set; } // how many times Apply ran (for the host and tests)
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true, false) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height, format, mipmap, false) { }
@@ -27,17 +26,6 @@ namespace UnityEngine
             this.mipmap = mipmap;
             this.linear = linear;
             Allocate(width, height);
-        }
-
-        public int mipmapCount
-        {
-            get
-            {
-                if (!mipmap) return 1;
-                int n = 1;
-                for (int s = Math.Max(width, height); s > 1; s >>= 1) n++;
-                return n;
-            }
         }
 
         private void Allocate(int w, int h)
@@ -85,16 +73,6 @@ namespace UnityEngine
             if (width == 0 || height == 0)
                 return new Color32(0, 0, 0, 0);
             return pixels[Address(y, height) * width + Address(x, width)];
-        }
-
-        public Color GetPixelBilinear(float u, float v)
-        {
-            float fx = u * width - 0.5f, fy = v * height - 0.5f;
-            int x0 = (int)Math.Floor(fx), y0 = (int)Math.Floor(fy);
-            float tx = fx - x0, ty = fy - y0;
-            Color bottom = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx);
-            Color top = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
-            return Color.Lerp(bottom, top, ty);
         }
 
         public void SetPixel(int x, int y, Color color)
@@ -154,7 +132,6 @@ namespace UnityEngine
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
         {
             CheckReadable();
-            applyCount++;
             if (makeNoLongerReadable)
                 readable = false;
         }
@@ -166,13 +143,6 @@ namespace UnityEngine
                 return false;
             Allocate(width, height);
             return true;
-        }
-
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            this.format = format;
-            mipmap = hasMipMap;
-            return Resize(width, height);
         }
 
         // Decodes a PNG (non-interlaced; grayscale, RGB, palette, gray+alpha, RGBA) and takes its size and pixels.

@@ -8,7 +8,6 @@ namespace UnityEngine
         public string text;
         public bool done;
         public bool active;
-        public bool wasCanceled;
 
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "")
         {

@@ -184,11 +184,6 @@ namespace UnityEngine
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
         }
 
-        public void Rotate(Vector3 eulerAngles)
-        {
-            localRotation = localRotation * Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z);
-        }
-
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
