@@ -164,13 +164,15 @@ public class StatusPanelTests : GameTest
     }
 
     [Fact]
-    public void TheStatusPanelsShowTheLevelAndFollowTheHintCount()
+    public void TheStatusPanelsShowTheLevelAndFollowTheHintCountAndTheBackgroundIsLoaded()
     {
         ShopManager.GiveHints(3);
         Play(ChapterId.Basic, 2);
         var hints = Panel<HintGameStatusPanel>("LevelLabel", "HintCountLabel");
         var status = Panel<GameStatusPanel>("LevelLabel");
+        var background = Build("Background", null, b => { b.AddComponent<SpriteRenderer>(); b.AddComponent<LevelBackgroundLoader>(); });
         EngineHost.Frame();
+        Assert.Equal("menu_background", background.GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal("2", hints.transform.Find("LevelLabel").guiText.text);
         Assert.Equal("3", hints.transform.Find("HintCountLabel").guiText.text);
         Assert.Equal("Basic/2", status.transform.Find("LevelLabel").guiText.text);
