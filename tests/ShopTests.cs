@@ -87,12 +87,13 @@ public class ShopTests : GameTest
     {
         foreach (var holder in g.GetComponents<SpritesHolder>())
         {
-            holder.RefreshSpritesArr();
-            foreach (SpriteEx s in (SpriteEx[])holder.GetType().GetField("sprites").GetValue(holder))
+            var members = Enum.GetNames(holder.GetType().BaseType.GetGenericArguments()[0]);
+            holder.GetType().GetField("sprites").SetValue(holder, members.Select(n =>
             {
-                s.Sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-                s.Sprite.name = s.SpriteName;
-            }
+                var sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+                sprite.name = n;
+                return new SpriteEx(n, sprite);
+            }).ToArray());
         }
     }
 
