@@ -11,10 +11,6 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.Android; }
-        }
 
         /// <summary>Scene loads take effect at the end of the frame; the last LoadLevel of a frame wins.</summary>
         public static void LoadLevel(string name)

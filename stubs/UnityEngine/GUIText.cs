@@ -14,7 +14,6 @@ namespace UnityEngine
         public Material material;
         public Vector2 pixelOffset;
         public TextAnchor anchor = TextAnchor.UpperLeft;
-        public TextAlignment alignment = TextAlignment.Left;
         public float lineSpacing = 1;
 
         /// <summary>Glyphs of the stand-in are 0.6 of the font size wide and lines are the font size high.</summary>

@@ -106,13 +106,7 @@ namespace UnityEngine
 
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
-            CheckReadable();
-            CheckBlock(x, y, blockWidth, blockHeight);
-            if (colors == null || colors.Length < blockWidth * blockHeight)
-                throw new ArgumentException("Array size must be at least width*height");
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    pixels[(y + j) * width + x + i] = Store(colors[j * blockWidth + i]);
+            SetPixels32(x, y, blockWidth, blockHeight, colors == null ? null : Array.ConvertAll(colors, c => (Color32)c));
         }
 
         public void SetPixels32(Color32[] colors) { SetPixels32(0, 0, width, height, colors); }
