@@ -12,25 +12,32 @@ public static class Texture2DExtension {
     /// to lowest glyph bottom, the baseline included) of the text in pixels; at least 1 by 1.
     /// </summary>
     public static Vector2 GetTextRect(string text, Font font, Texture2D fontTexture, int size) {
-        float width = 0f, top = 0f, bottom = 0f;
-        float pen = 0f;
-        if (text != null && font != null) {
-            foreach (char ch in text) {
-                CharacterInfo ci;
-                if (!font.GetCharacterInfo(ch, out ci, size))
-                    continue;
-                float minX, maxX, minY, maxY;
-                GetQuad(ci, out minX, out maxX, out minY, out maxY);
-                if (maxX > minX && maxY > minY) {
-                    width = Math.Max(width, pen + maxX);
-                    top = Math.Max(top, maxY);
-                    bottom = Math.Min(bottom, minY);
-                }
-                pen += ci.width;
-                width = Math.Max(width, pen);
-            }
-        }
+        float width, top, bottom;
+        Measure(text, font, size, out width, out top, out bottom);
         return new Vector2(Math.Max(1, (int)Math.Ceiling(width)), Math.Max(1, (int)Math.Ceiling(top - bottom)));
+    }
+
+    // The pen's run (or the rightmost glyph pixel if further) and the highest glyph top and lowest
+    // glyph bottom, the baseline included.
+    private static void Measure(string text, Font font, int size, out float width, out float top, out float bottom) {
+        width = 0f; top = 0f; bottom = 0f;
+        float pen = 0f;
+        if (text == null || font == null)
+            return;
+        foreach (char ch in text) {
+            CharacterInfo ci;
+            if (!font.GetCharacterInfo(ch, out ci, size))
+                continue;
+            float minX, maxX, minY, maxY;
+            GetQuad(ci, out minX, out maxX, out minY, out maxY);
+            if (maxX > minX && maxY > minY) {
+                width = Math.Max(width, pen + maxX);
+                top = Math.Max(top, maxY);
+                bottom = Math.Min(bottom, minY);
+            }
+            pen += ci.width;
+            width = Math.Max(width, pen);
+        }
     }
 
     /// <summary>
@@ -55,16 +62,8 @@ public static class Texture2DExtension {
             return;
 
         // The line's ascent, as GetTextRect measures it, puts the baseline below row y.
-        float ascent = 0f;
-        foreach (char ch in text) {
-            CharacterInfo ci;
-            if (!font.GetCharacterInfo(ch, out ci, size))
-                continue;
-            float minX, maxX, minY, maxY;
-            GetQuad(ci, out minX, out maxX, out minY, out maxY);
-            if (maxX > minX && maxY > minY)
-                ascent = Math.Max(ascent, maxY);
-        }
+        float width, ascent, descent;
+        Measure(text, font, size, out width, out ascent, out descent);
         int baseline = y + (int)Math.Ceiling(ascent);
 
         float pen = x;
