@@ -55,10 +55,14 @@ internal static class Program
         camera.transform.position = new Vector3(0, 0, -10);
     }
 
-    /// <summary>The level scene's objects: camera, "MainScene" with GameField and its background.</summary>
+    /// <summary>The level scene's objects: camera, back button, the win menu's hide button, "MainScene" with GameField and its background.</summary>
     private static void BuildLevelScene()
     {
         NewCamera();
+        NewButton("BackBtn");
+        var hide = NewButton("ButtonHideMenu");
+        hide.transform.parent = new GameObject("ButtonHideMenuRoot").transform;
+        hide.SetActive(false);
         var main = new GameObject("MainScene");
         main.SetActive(false);
         var background = new GameObject("Background");
@@ -66,8 +70,18 @@ internal static class Program
         background.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Textures/Common/menu_background");
         background.AddComponent<LevelBackgroundLoader>();
         _field = main.AddComponent<GameField>();
+        _field.ButtonHideMenu = hide;
         _field.Background = background;
         main.SetActive(true);
+    }
+
+    private static GameObject NewButton(string name)
+    {
+        var button = new GameObject(name);
+        button.AddComponent<SpriteRenderer>();
+        button.AddComponent<BoxCollider2D>();
+        button.AddComponent<BackBtn>();
+        return button;
     }
 
     private static Vector2 Cell(string text)

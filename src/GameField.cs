@@ -7,7 +7,8 @@ using UnityEngine;
 
 /// <summary>
 /// The level scene's board on the "MainScene" object: builds the current level's pieces, moves and
-/// turns them from the mouse, traces the beams and leads to the win menu. It leaves Awake and Update
+/// turns them from the mouse, traces the beams and leads to the win menu; it joins the back button,
+/// Escape and the win menu's hide button. It leaves Awake and Update
 /// to MainSceneScript, which lays out the board, moves pieces and paces the frame rate.
 /// </summary>
 public class GameField : MainSceneScript
@@ -17,6 +18,12 @@ public class GameField : MainSceneScript
     public static bool IsXRayLevel { get; private set; }
 
     public bool HintShown { get; private set; }
+
+    /// <summary>The win menu's hide button; inactive until the win menu shows, so the scene sets it.</summary>
+    public GameObject ButtonHideMenu;
+    private bool _winMenuHidden;
+    private BoxCollider2D _backButtonCollider;
+    private bool _backButtonTookClicks;
 
     private GameLevel _level;
     private readonly List<LazerGameObj> _pieces = new List<LazerGameObj>();
@@ -41,6 +48,10 @@ public class GameField : MainSceneScript
         Gap = _level.Gap;
         IsXRayLevel = _level.Mode;
         Initialize(Screen.width, Screen.height, true);
+        var backButton = GameObject.Find("BackBtn");
+        backButton.GetComponent<BackBtn>().EndSceneFunc = SceneChange.FromGameToLevelMenu;
+        _backButtonCollider = backButton.GetComponent<BoxCollider2D>();
+        ButtonHideMenu.GetComponent<BackBtn>().EndSceneFunc = ToggleWinMenu;
 
         foreach (var cell in _level.Cells)
         {
@@ -91,6 +102,11 @@ public class GameField : MainSceneScript
 
     void LateUpdate()
     {
+        // Escape acts as the back button, and only if that button took clicks as the frame began:
+        // not under the hint shop or the hint areas, which Escape may have closed in this frame.
+        if (!_completed && _backButtonTookClicks && Input.GetKeyDown(KeyCode.Escape))
+            SceneChange.FromGameToLevelMenu();
+        _backButtonTookClicks = _backButtonCollider.enabled;
         if (_logic == null)
             return;
         if (LevelCompletedAction.IsCompleted && !_completed)
@@ -153,6 +169,15 @@ public class GameField : MainSceneScript
         yield return new WaitForSeconds(Constants.DelayAfterCompleted);
         LevelCompletedAction.LevelMenuShown = true;
         SceneChange.FromGameToSomeWinMenu();
+    }
+
+    private void ToggleWinMenu()
+    {
+        if (_winMenuHidden)
+            SceneChange.FromWinMenuHideToWinMenu();
+        else
+            SceneChange.FromWinMenuToHide();
+        _winMenuHidden = !_winMenuHidden;
     }
 
     private LazerGameObj PieceAt(Vector2 cell)

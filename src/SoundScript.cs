@@ -116,6 +116,7 @@ public class SoundScript : MonoBehaviour
 
    public void PlayWinTheme()
    {
+      Play("winmenu");
    }
    
    public void StopBackgroundTheme()

@@ -86,17 +86,31 @@ public abstract class GameTest : IDisposable
         return Build(name, parent, g => g.AddComponent<GUIText>());
     }
 
-    /// <summary>The level scene: camera, "MainScene" with GameField and its background.</summary>
+    protected static GameObject Button(string name, Transform parent, Vector3 position)
+    {
+        return Build(name, parent, b =>
+        {
+            b.transform.position = position;
+            b.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Textures/Levels/blick");
+            b.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
+        });
+    }
+
+    /// <summary>The level scene: camera, back button, the win menu's hidden hide button, "MainScene" with GameField and its background.</summary>
     protected static GameField BuildLevelScene()
     {
         Camera();
+        Button("BackBtn", null, new Vector3(-7, -4, 0)).AddComponent<BackBtn>();
+        GameObject hide = null;
+        Build("ButtonHideMenuRoot", null, r => { hide = Button("ButtonHideMenu", r.transform, new Vector3(7, 4, 0)); hide.AddComponent<BackBtn>(); hide.SetActive(false); });
         var main = Build("MainScene", null, m =>
         {
+            m.AddComponent<GameField>().ButtonHideMenu = hide;
             var background = new GameObject("Background");
             background.transform.parent = m.transform;
             background.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Textures/Common/menu_background");
             background.AddComponent<LevelBackgroundLoader>();
-            m.AddComponent<GameField>().Background = background;
+            m.GetComponent<GameField>().Background = background;
         });
         return main.GetComponent<GameField>();
     }

@@ -33,6 +33,32 @@ public class LevelPlayTests : GameTest
         EngineHost.RunFor(Constants.DelayAfterCompleted + 0.5f);
         Assert.True(LevelCompletedAction.LevelMenuShown);
     }
+
+    private static string LoadedAfterEscape()
+    {
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Frame();
+        return EngineHost.LoadedLevels.Last();
+    }
+
+    [Fact]
+    public void BackAndEscapeDuringPlayLeadToTheLevelMenuOrTheMainMenuButNotOnceCompleted()
+    {
+        Play(ChapterId.Basic, 1);
+        Drag(5, 3, 3, 0);
+        LoadedAfterEscape();
+        Assert.DoesNotContain("menu", EngineHost.LoadedLevels);
+
+        Play(ChapterId.Basic, 1);
+        Assert.Equal("menu", LoadedAfterEscape());
+        SceneSharingInfo.ReturnToMainMenuFromGame = true;
+        Play(ChapterId.Basic, 1);
+        Assert.Equal("mainmenu", LoadedAfterEscape());
+        Play(ChapterId.Basic, 1);
+        EngineHost.Click(GameObject.Find("BackBtn"));
+        EngineHost.Frame();
+        Assert.Equal("mainmenu", EngineHost.LoadedLevels.Last());
+    }
 }
 
 public class BoardTests : GameTest

@@ -385,6 +385,31 @@ public class ShopTests : GameTest
         Assert.False(EngineHost.KeyboardOpen);
     }
 
+    static string XHintsMonth()
+    {
+        int month = DateTime.Now.Month;
+        return new string('U', month / 10) + (month % 10 == 0 ? "" : (month % 10).ToString());
+    }
+
+    [Fact]
+    public void TheFirstLaunchGiftAndAUsedCodeSurviveQuittingFromTheMainMenu()
+    {
+        typeof(IapManager).GetField("isInitIap", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        var info = PromoScene();
+        Build("Menu", null, g => g.AddComponent<MainScene>());
+        Build("Iap", null, g => g.AddComponent<IapManager>());
+        Enter("GIFT-OOO" + XHintsMonth());
+        Assert.Equal(8, ShopManager.NumberOfHints);
+        Escape();
+        Assert.True(EngineHost.QuitRequested);
+
+        Restart();
+        Build("Iap", null, g => g.AddComponent<IapManager>());
+        Enter("GIFT-OOO" + XHintsMonth());
+        Assert.Equal(8, ShopManager.NumberOfHints);
+        Assert.Equal("Invalid promo code", info.text);
+    }
+
     [Fact]
     public void MonthlyAndXHintsCodesGiveHintsOnce()
     {
@@ -398,7 +423,7 @@ public class ShopTests : GameTest
         Assert.Equal(5, ShopManager.NumberOfHints);
         Assert.Equal("Invalid promo code", info.text);
 
-        string month = new string('U', now.Month / 10) + (now.Month % 10 == 0 ? "" : (now.Month % 10).ToString());
+        string month = XHintsMonth();
         info.text = "";
         Enter("GIFT-OOO" + month);
         Assert.Equal(8, ShopManager.NumberOfHints);

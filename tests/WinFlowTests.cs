@@ -44,23 +44,12 @@ public class WinFlowTests : GameTest
         });
     }
 
-    private static GameObject Button(string name, Transform parent, Vector3 position)
-    {
-        return Build(name, parent, b =>
-        {
-            b.transform.position = position;
-            b.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Textures/Levels/blick");
-            b.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
-        });
-    }
-
     /// <summary>The level scene's win objects.</summary>
     private static void BuildWinObjects()
     {
         foreach (var name in new[] { "Exit", "ExitPressed", "NextLevel", "NextLevelPressed", "Replay", "ReplayPressed" })
             Build("SpriteButton" + name, null, g => g.AddComponent<SpriteRenderer>());
         Text("LevelLabel", null);
-        Button("BackBtn", null, new Vector3(-7, -4, 0));
         Button("ReloadBtn", null, new Vector3(7, -4, 0)).AddComponent<GameReloadBtn>();
         Build("WinMenuRoot", null, root =>
         {
@@ -73,7 +62,6 @@ public class WinFlowTests : GameTest
             }
             Build("NextLevelLabel", root.transform, l => l.AddComponent<NextLevel>().localizeKey = "NextLevel").SetActive(false);
         });
-        Build("ButtonHideMenuRoot", null, r => Button("ButtonHideMenu", r.transform, new Vector3(7, 4, 0)).SetActive(false));
         Build("WinLevelRoot", null, r => Build("WinLevelPicture", r.transform, p => { }).SetActive(false));
     }
 
@@ -114,7 +102,7 @@ public class WinFlowTests : GameTest
         EngineHost.Click(button);
         EngineHost.Frame();
         Assert.False(field.HintShown);
-        Assert.Equal(Pieces().Length + 1, EnabledColliders().Length); // areas gone, the board's colliders back
+        Assert.Equal(Pieces().Length + 2, EnabledColliders().Length); // areas gone, the board's and the two buttons' colliders back
         Assert.Equal("3", count.text);
 
         Drag(4, 2, 3, 0); // onto the other mirror's solution cell
@@ -183,7 +171,7 @@ public class WinFlowTests : GameTest
     }
 
     [Fact]
-    public void SolvingALevelShowsTheWinMenuWhichHidesAndShowsAgain()
+    public void SolvingALevelShowsTheWinMenuWithItsSoundAndItsHideButtonHidesAndShowsIt()
     {
         EngineHost.SceneBuilder = (name, additive) => { if (!additive) { BuildLevelScene(); BuildWinObjects(); } };
         Play(ChapterId.Basic, 1);
@@ -196,13 +184,14 @@ public class WinFlowTests : GameTest
         Assert.Equal(Color.gray, GameObject.Find("LevelLabel").guiText.color);
         Assert.Equal(Localization.GetText("NextLevel"), GameObject.Find("WinMenuRoot/NextLevelLabel").guiText.text);
 
-        SceneChange.FromWinMenuToHide();
+        Assert.True(LoggedLine("PlayOneShot tada"));
+        EngineHost.Click(GameObject.Find("ButtonHideMenu"));
         Assert.Null(GameObject.Find("ExitBtn"));
         Assert.NotNull(GameObject.Find("WinMenuRoot"));
         Assert.NotNull(GameObject.Find("WinLevelRoot/WinLevelPicture"));
         Assert.Equal(new[] { "BackBtn", "ButtonHideMenu", "ReloadBtn" }, EnabledColliders().Select(c => c.name).OrderBy(n => n));
 
-        SceneChange.FromWinMenuHideToWinMenu();
+        EngineHost.Click(GameObject.Find("ButtonHideMenu"));
         Assert.Null(GameObject.Find("WinLevelPicture"));
         Assert.Equal(buttons, EnabledColliders().Select(c => c.name).OrderBy(n => n));
     }
@@ -319,13 +308,15 @@ public class WinFlowTests : GameTest
     }
 
     [Fact]
-    public void FinalMenuIsLoggedAndLoaded()
+    public void FinalMenuIsLoggedAndLoadedWithNoWinSoundWhileEffectsAreOff()
     {
         Play(ChapterId.Final, 5);
+        LevelsManager.Instance.soundEffectsTurn(false);
         SceneChange.FromGameToFinalMenu();
         EngineHost.Frame();
         Assert.True(LoggedLine("GA event: level/finalmenu/level_4_4/0"));
         Assert.Equal("finalmenu", EngineHost.LoadedLevels.Last());
+        Assert.False(LoggedLine("PlayOneShot tada"));
     }
 
     private static void AnimationEvent(GameObject target, string method)

@@ -34,6 +34,7 @@ namespace UnityEngine
         {
             Debug.Log("Application.Quit");
             EngineHost.QuitRequested = true;
+            PlayerPrefs.Save();
         }
 
         /// <summary>

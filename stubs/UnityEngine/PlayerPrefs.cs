@@ -1,4 +1,5 @@
-// Stand-in of the Unity engine's PlayerPrefs: kept in a file of their own beside, not inside, persistentDataPath.
+// Stand-in of the Unity engine's PlayerPrefs: kept in a file of their own beside, not inside, persistentDataPath,
+// written on Save, on Application.Quit and when the process ends.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -10,6 +11,11 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         private static Dictionary<string, object> _values;
+
+        static PlayerPrefs()
+        {
+            System.AppDomain.CurrentDomain.ProcessExit += (sender, e) => { if (_values != null) Save(); };
+        }
 
         private static string FilePath
         {
