@@ -77,6 +77,7 @@ public class FoundationTests : GameTest
         {
             Assert.Equal("Базовый", TextIn("ru-RU", "BasicChapter"));
             Assert.Equal("Basic", TextIn("en-US", "BasicChapter"));
+            Assert.Equal("Basis", TextIn("de-DE", "BasicChapter"));
             Assert.Equal("Loading...", TextIn("sw-KE", "Loading"));
             Assert.Equal("UNKNOWN", Localization.GetText("no such key"));
             Assert.Equal("Advanced", Levels.GetChapterName(ChapterId.Advance));
@@ -88,6 +89,15 @@ public class FoundationTests : GameTest
             CultureInfo.CurrentUICulture = culture;
             TextIn(culture.Name, "Loading");
         }
+    }
+
+    [Fact]
+    public void EveryTextHasAllFourteenLanguages()
+    {
+        var keys = new[] { "en", "ru", "de", "fr", "it", "es", "ne", "hu", "po", "tu", "kr", "jp", "ch", "in" };
+        var texts = System.Xml.Linq.XDocument.Parse(Resources.Load<TextAsset>("localization").text).Root.Elements("text").ToList();
+        Assert.NotEmpty(texts);
+        Assert.All(texts, t => Assert.Equal(keys, t.Elements().Where(c => c.Value.Trim() != "").Select(c => c.Name.LocalName)));
     }
 
     [Fact]
