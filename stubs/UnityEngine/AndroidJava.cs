@@ -41,7 +41,7 @@ namespace UnityEngine
         /// <summary>The language alone, named in English, as Locale.getDisplayLanguage(Locale.US) names it.</summary>
         private static string LanguageName(CultureInfo culture)
         {
-            while (!culture.IsNeutralCulture && culture.Parent != CultureInfo.InvariantCulture && culture != CultureInfo.InvariantCulture)
+            while (culture.Parent != CultureInfo.InvariantCulture && culture != CultureInfo.InvariantCulture)
                 culture = culture.Parent;
             return culture.EnglishName;
         }
