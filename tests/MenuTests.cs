@@ -152,11 +152,11 @@ public class MenuTests : GameTest
     }
 
     [Theory]
-    [InlineData(new[] { 0, 4 }, "LevelsWithHint")]
-    [InlineData(new[] { 0, 1, 2, 3, 4 }, "menu")]
+    [InlineData(new[] { 0, 19 }, "LevelsWithHint")]
+    [InlineData(null, "menu")]
     public void ChapterButtonAfterTheLastLevelStartsTheFirstUncompletedOneOrOpensTheLevelMenu(int[] completed, string scene)
     {
-        Complete(ChapterId.Basic, completed);
+        Complete(ChapterId.Basic, completed ?? Enumerable.Range(0, 20).ToArray());
         MainMenu(new[] { ChapterId.Basic });
 
         EngineHost.Click(GameObject.Find("BasicBtn"));
@@ -218,21 +218,28 @@ public class MenuTests : GameTest
     {
         Complete(ChapterId.Classic, 0);
         SceneSharingInfo.CurrentChapter = ChapterId.Classic;
-        LevelMenu(0, 4, 9);
+        var all = Enumerable.Range(0, 21).ToArray(); // twenty levels and a button with none
+        var levels = all.SkipLast(1);
+        LevelMenu(all);
 
         Assert.Equal("Classic", TextOf("StatusPanel/LevelLabel"));
-        Assert.Equal(new[] { " 1", " 5", "10" }, new[] { 0, 4, 9 }.Select(n => TextOf("Level" + n + "/LevelLabel")));
-        Assert.Equal(new[] { "4", "6" }, new[] { 0, 4 }.Select(n => TextOf("Level" + n + "/CrystalCount")));
-        Assert.Equal(new[] { "ButtonCompleted", "Button", "ButtonLocked" }, new[] { 0, 4, 9 }.Select(n => SpriteOf("Levels/Level" + n)));
-        Assert.Null(GameObject.Find("Level9/Crystal"));
+        Assert.Equal(all.Select(n => $"{n + 1,2}"), all.Select(n => TextOf("Level" + n + "/LevelLabel")));
+        Assert.Equal(levels.Select(n => (4 + n / 2).ToString()), levels.Select(n => TextOf("Level" + n + "/CrystalCount")));
+        Assert.Equal(all.Select(n => n == 0 ? "ButtonCompleted" : n < 20 ? "Button" : "ButtonLocked"), all.Select(n => SpriteOf("Levels/Level" + n)));
+        Assert.Null(GameObject.Find("Level20/Crystal"));
 
-        EngineHost.Click(GameObject.Find("Level9"));
+        EngineHost.Click(GameObject.Find("Level20"));
         EngineHost.Frames(5);
         Assert.Empty(EngineHost.LoadedLevels);
-        EngineHost.Click(GameObject.Find("Level4"));
-        EngineHost.Frames(5);
-        Assert.Contains("LevelsWithHint", EngineHost.LoadedLevels);
-        Assert.Equal(4, SceneSharingInfo.CurrentLevel.Index);
+        foreach (var n in levels)
+        {
+            EngineHost.Reset();
+            LevelMenu(all);
+            EngineHost.Click(GameObject.Find("Level" + n));
+            EngineHost.Frames(5);
+            Assert.Contains("LevelsWithHint", EngineHost.LoadedLevels);
+            Assert.Equal(n, SceneSharingInfo.CurrentLevel.Index);
+        }
     }
 
     [Fact]
@@ -268,8 +275,8 @@ public class MenuTests : GameTest
         Camera();
         foreach (var name in new[] { "SpriteLock", "SpritePlay", "SpritePlayPressed", "SpritePlayNext", "SpritePlayNextPressed" })
             Build(name, null, g => g.AddComponent<SpriteRenderer>().sprite = Named(name));
-        foreach (var n in new[] { 2, 21 })
-            Button("Play" + n, null, n == 2 ? -2 : 2, 0, b =>
+        foreach (var n in new[] { 2, 19, 21 })
+            Button("Play" + n, null, n % 5 - 2, 0, b =>
             {
                 var conn = Build("Conn" + n, null, c => c.AddComponent<SpriteRenderer>().enabled = n == 21);
                 var play = b.AddComponent<LevelMenuScript>();
@@ -279,14 +286,15 @@ public class MenuTests : GameTest
         EngineHost.Frame();
 
         Assert.Equal("SpritePlay", SpriteOf("Play2"));
-        Assert.True(GameObject.Find("Conn2").renderer.enabled);
+        Assert.Equal("SpritePlay", SpriteOf("Play19"));
+        Assert.True(GameObject.Find("Conn2").renderer.enabled && GameObject.Find("Conn19").renderer.enabled);
         Assert.False(GameObject.Find("Play21").renderer.enabled);
         Assert.False(GameObject.Find("Conn21").renderer.enabled);
 
-        EngineHost.Click(GameObject.Find("Play2"));
+        EngineHost.Click(GameObject.Find("Play19"));
         EngineHost.Frames(5);
         Assert.Contains("LevelsWithHint", EngineHost.LoadedLevels);
-        Assert.Equal(2, SceneSharingInfo.CurrentLevel.Index);
+        Assert.Equal(19, SceneSharingInfo.CurrentLevel.Index);
         Assert.Equal(ChapterId.Advance, SceneSharingInfo.CurrentLevel.Chapter);
     }
 }

@@ -210,16 +210,15 @@ public class WinFlowTests : GameTest
     [Fact]
     public void WinMenuNextLevelStartsTheNextLevelAndAfterTheLastGoesToTheMainMenu()
     {
-        Win(ChapterId.Basic, 1);
-        EngineHost.Click(GameObject.Find("NextLevelBtn"));
-        EngineHost.Frames(6);
-        Assert.Equal(1, SceneSharingInfo.CurrentLevel.Index);
-        Assert.Equal("LevelsWithHint", EngineHost.LoadedLevels.Last());
-
-        Win(ChapterId.Basic, 5);
-        EngineHost.Click(GameObject.Find("NextLevelBtn"));
-        EngineHost.Frame();
-        Assert.Equal("mainmenu", EngineHost.LoadedLevels.Last());
+        foreach (var number in new[] { 1, 19, 20 })
+        {
+            Win(ChapterId.Basic, number);
+            Assert.Equal(number < 20 ? Localization.GetText("NextLevel") : "", GameObject.Find("WinMenuRoot/NextLevelLabel").guiText.text);
+            EngineHost.Click(GameObject.Find("NextLevelBtn"));
+            EngineHost.Frames(6);
+            Assert.Equal(number < 20 ? "LevelsWithHint" : "mainmenu", EngineHost.LoadedLevels.Last());
+            Assert.Equal(System.Math.Min(number, 19), SceneSharingInfo.CurrentLevel.Index);
+        }
     }
 
     [Fact]
