@@ -33,43 +33,6 @@ public class LevelPlayTests : GameTest
         EngineHost.RunFor(Constants.DelayAfterCompleted + 0.5f);
         Assert.True(LevelCompletedAction.LevelMenuShown);
     }
-
-    /// <summary>Taps a level's turning pieces need, in file order, once its moveable pieces stand on their solution cells.</summary>
-    const string Taps = "Basic/3:1 Basic/8:1 Basic/11:3 Basic/15:1 Basic/19:3 Classic/9:2 Classic/15:2 Classic/20:1 " +
-        "Advance/5:1 Advance/9:3 Advance/14:3,2 Advance/20:2 Royal/5:1 Royal/6:1,2 Royal/8:2 Royal/10:3,3 Royal/12:1 " +
-        "Royal/14:2,2 Royal/16:2 Royal/18:2 Royal/19:3,3 Final/10:2 Final/13:3 Final/19:2 Extra/5:1 Extra/7:2 Extra/11:3 " +
-        "Extra/14:2,3 Extra/19:3,2";
-
-    [Fact]
-    public void EveryChapterHasTwentyLevelsEachSolvedByItsSolutionCellsAndTaps()
-    {
-        var dir = Path.Combine(System.AppContext.BaseDirectory, "Resources/Levels/");
-        foreach (var n in new[] { "1", "2", "3" })
-            Assert.Equal(File.ReadAllText(dir + "Common.xml"), File.ReadAllText(dir + "Common" + n + ".xml"));
-        var taps = Taps.Split(' ').Select(t => t.Split(':')).ToDictionary(t => t[0], t => t[1].Split(',').Select(int.Parse).ToArray());
-        foreach (var chapter in new[] { ChapterId.Basic, ChapterId.Classic, ChapterId.Advance, ChapterId.Royal, ChapterId.Final, ChapterId.Extra })
-        {
-            var levels = LevelsManager.Instance.GetLevels(chapter);
-            Assert.Equal(20, levels.Length);
-            Assert.Equal(20, levels.Select(l => File.ReadAllText($"{dir}{chapter}/{l.File}.xml")).Distinct().Count());
-            Assert.True(levels.Zip(levels.Skip(1)).All(l => l.First.Quantity <= l.Second.Quantity), chapter + " quantities");
-            for (int n = 1; n <= 20; n++)
-            {
-                var key = chapter + "/" + n;
-                EngineHost.Reset();
-                Play(chapter, n);
-                Assert.False(LevelCompletedAction.IsCompleted, key + " is completed at its start");
-                var board = LevelsManager.Instance.LoadLevel(levels[n - 1]);
-                foreach (var c in board.Cells.Where(c => c.Obj.Moveable))
-                    Drag(c.X, c.Y, (int)board.WinDictionary[c.Obj].x, (int)board.WinDictionary[c.Obj].y);
-                var turning = board.Cells.Where(c => c.Obj.ButtonIndex >= 0).ToArray();
-                for (int i = 0; i < turning.Length; i++)
-                    for (int t = 0; t < taps[key][i]; t++)
-                        Tap(turning[i].X, turning[i].Y);
-                Assert.True(LevelCompletedAction.IsCompleted, key + " is not completed by its solution");
-            }
-        }
-    }
 }
 
 public class BoardTests : GameTest
@@ -263,5 +226,45 @@ public class ExampleTests : GameTest
         Assert.Contains("Receiver at 5,3: 0 of 1 beams", output);
         Assert.Contains("level not completed", output);
         Assert.Contains("next: LevelsWithHint", output);
+    }
+}
+
+public class ChapterLevelTests : GameTest
+{
+    /// <summary>Taps a level's turning pieces need, in file order, once its moveable pieces stand on their solution cells.</summary>
+    const string Taps = "Basic/3:1 Basic/8:1 Basic/11:3 Basic/15:1 Basic/19:3 Classic/9:2 Classic/15:2 Classic/20:1 " +
+        "Advance/5:1 Advance/9:3 Advance/14:3,2 Advance/20:2 Royal/5:1 Royal/6:1,2 Royal/8:2 Royal/10:3,3 Royal/12:1 " +
+        "Royal/14:2,2 Royal/16:2 Royal/18:2 Royal/19:3,3 Final/10:2 Final/13:3 Final/19:2 Extra/5:1 Extra/7:2 Extra/11:3 " +
+        "Extra/14:2,3 Extra/19:3,2";
+
+    [Fact]
+    public void EveryChapterHasTwentyLevelsEachSolvedByItsSolutionCellsAndTaps()
+    {
+        var dir = Path.Combine(System.AppContext.BaseDirectory, "Resources/Levels/");
+        foreach (var n in new[] { "1", "2", "3" })
+            Assert.Equal(File.ReadAllText(dir + "Common.xml"), File.ReadAllText(dir + "Common" + n + ".xml"));
+        var taps = Taps.Split(' ').Select(t => t.Split(':')).ToDictionary(t => t[0], t => t[1].Split(',').Select(int.Parse).ToArray());
+        foreach (var chapter in new[] { ChapterId.Basic, ChapterId.Classic, ChapterId.Advance, ChapterId.Royal, ChapterId.Final, ChapterId.Extra })
+        {
+            var levels = LevelsManager.Instance.GetLevels(chapter);
+            Assert.Equal(20, levels.Length);
+            Assert.Equal(20, levels.Select(l => File.ReadAllText($"{dir}{chapter}/{l.File}.xml")).Distinct().Count());
+            Assert.True(levels.Zip(levels.Skip(1)).All(l => l.First.Quantity <= l.Second.Quantity), chapter + " quantities");
+            for (int n = 1; n <= 20; n++)
+            {
+                var key = chapter + "/" + n;
+                EngineHost.Reset();
+                Play(chapter, n);
+                Assert.False(LevelCompletedAction.IsCompleted, key + " is completed at its start");
+                var board = LevelsManager.Instance.LoadLevel(levels[n - 1]);
+                foreach (var c in board.Cells.Where(c => c.Obj.Moveable))
+                    Drag(c.X, c.Y, (int)board.WinDictionary[c.Obj].x, (int)board.WinDictionary[c.Obj].y);
+                var turning = board.Cells.Where(c => c.Obj.ButtonIndex >= 0).ToArray();
+                for (int i = 0; i < turning.Length; i++)
+                    for (int t = 0; t < taps[key][i]; t++)
+                        Tap(turning[i].X, turning[i].Y);
+                Assert.True(LevelCompletedAction.IsCompleted, key + " is not completed by its solution");
+            }
+        }
     }
 }
