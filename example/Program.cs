@@ -59,8 +59,8 @@ internal static class Program
     private static void BuildLevelScene()
     {
         NewCamera();
-        NewButton("BackBtn");
-        var hide = NewButton("ButtonHideMenu");
+        NewButton("BackBtn", new Vector3(-7, -4, 0));
+        var hide = NewButton("ButtonHideMenu", new Vector3(7, 4, 0));
         hide.transform.parent = new GameObject("ButtonHideMenuRoot").transform;
         hide.SetActive(false);
         var main = new GameObject("MainScene");
@@ -75,9 +75,11 @@ internal static class Program
         main.SetActive(true);
     }
 
-    private static GameObject NewButton(string name)
+    /// <summary>A button beside the board.</summary>
+    private static GameObject NewButton(string name, Vector3 position)
     {
         var button = new GameObject(name);
+        button.transform.position = position;
         button.AddComponent<SpriteRenderer>();
         button.AddComponent<BoxCollider2D>();
         button.AddComponent<BackBtn>();

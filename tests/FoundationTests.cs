@@ -43,19 +43,19 @@ public class FoundationTests : GameTest
         PlayerPrefs.Save();
         Restart();
         Assert.Contains("strConfigPath " + config, EngineHost.Log);
-        Assert.Equal(5, Levels.GetLevels(ChapterId.Royal).Length);
+        Assert.Equal(20, Levels.GetLevels(ChapterId.Royal).Length);
     }
 
     [Fact]
     public void ChaptersFollowTheirRules()
     {
         Assert.Same(LevelOf(ChapterId.Classic, 2), Levels.GetNextLevel(LevelOf(ChapterId.Classic, 1)));
-        Assert.Null(Levels.GetNextLevel(LevelOf(ChapterId.Classic, 5)));
+        Assert.Null(Levels.GetNextLevel(LevelOf(ChapterId.Classic, 20)));
         Assert.False(Levels.IsChapterCompleted(ChapterId.Classic));
         foreach (var level in Levels.GetLevels(ChapterId.Classic))
             Levels.SetLevelCompleted(level);
         Assert.True(Levels.IsChapterCompleted(ChapterId.Classic));
-        Assert.Equal(24, Levels.Points);
+        Assert.Equal(170, Levels.Points);
         // ShopManager answers that all levels are free, so every chapter is open and available.
         Assert.True(Levels.IsAllChaptersUnlocked());
         Assert.True(Levels.IsAllChaptersAvailable());
