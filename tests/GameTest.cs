@@ -105,12 +105,13 @@ public abstract class GameTest : IDisposable
         Build("ButtonHideMenuRoot", null, r => { hide = Button("ButtonHideMenu", r.transform, new Vector3(7, 4, 0)); hide.AddComponent<BackBtn>(); hide.SetActive(false); });
         var main = Build("MainScene", null, m =>
         {
-            m.AddComponent<GameField>().ButtonHideMenu = hide;
+            var field = m.AddComponent<GameField>();
+            field.ButtonHideMenu = hide;
             var background = new GameObject("Background");
             background.transform.parent = m.transform;
             background.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Textures/Common/menu_background");
             background.AddComponent<LevelBackgroundLoader>();
-            m.GetComponent<GameField>().Background = background;
+            field.Background = background;
         });
         return main.GetComponent<GameField>();
     }
