@@ -391,6 +391,22 @@ public class SocialTests : GameTest, IDisposable
         Assert.Equal(list, File.ReadAllText(Data("updateresh.xml")));
         Assert.Equal("PIC", File.ReadAllText(Data("pic.png")));
         Assert.Contains(server.Requests, r => r.EndsWith("/downloadresupdate.php?hard=1"));
+
+        // A list the update cannot read is logged; the timer's thread goes on.
+        File.WriteAllText(Path.Combine(Data("served"), ResourceServer.UpdateListName), "<updateres><res name='pic.png'/></updateres>");
+        typeof(DownloadManager).GetMethod("TimerCallback", Hidden).Invoke(null, new object[] { null });
+        Assert.True(LoggedLine("Exception ResUpdate: System.Exception: XML: Invalid res size for update"));
+    }
+
+    [Fact]
+    public void SyncWebRequestsReadTheWholeBodyInPiecesOrWithNoLength()
+    {
+        string big = new string('x', 1 << 20), list = "http://www.studio.example/laserbox/downloadresupdate.php?hard=1";
+        using var server = Serve((ResourceServer.UpdateListName, "<updateres/>"), ("big.png", big));
+
+        Assert.Equal(big, System.Text.Encoding.ASCII.GetString(new SyncWebRequest(DownloadManager.RES_LINKDOWNLOAD + "&name=big.png").DownloadData()));
+        Assert.Equal("<updateres/>", System.Text.Encoding.ASCII.GetString(new SyncWebRequest(list).DownloadData()));
+        Assert.Equal("<updateres/>", System.Text.Encoding.ASCII.GetString(new Assets.Scripts.DayLevelsManagerNS.SyncWebRequest(list).DownloadData()));
     }
 
     [Fact]

@@ -117,8 +117,10 @@ public sealed class ResourceServer : IDisposable
     private static void Respond(Stream stream, string path)
     {
         byte[] body = path != null ? File.ReadAllBytes(path) : Encoding.ASCII.GetBytes("Not found");
-        string head = string.Format("HTTP/1.1 {0}\r\nContent-Type: application/octet-stream\r\nContent-Length: {1}\r\nConnection: close\r\n\r\n",
-            path != null ? "200 OK" : "404 Not Found", body.Length);
+        // The update list is made by the server's script and sent with no length, ended by the close; a file is sent with its length.
+        string length = Path.GetFileName(path) == UpdateListName ? string.Empty : "Content-Length: " + body.Length + "\r\n";
+        string head = string.Format("HTTP/1.1 {0}\r\nContent-Type: application/octet-stream\r\n{1}Connection: close\r\n\r\n",
+            path != null ? "200 OK" : "404 Not Found", length);
         byte[] headBytes = Encoding.ASCII.GetBytes(head);
         stream.Write(headBytes, 0, headBytes.Length);
         stream.Write(body, 0, body.Length);

@@ -79,7 +79,7 @@ namespace Assets.Scripts.DayLevelsManagerNS
                     }
                 }
                 //Mark, that update is marked
-                File.Create(fupd);
+                File.Create(fupd).Close();
             }
         }
 
@@ -95,8 +95,10 @@ namespace Assets.Scripts.DayLevelsManagerNS
             try
             {
 
-                StreamReader reader = new StreamReader(fname);
-                content = reader.ReadToEnd();
+                using (StreamReader reader = new StreamReader(fname))
+                {
+                    content = reader.ReadToEnd();
+                }
             }
             catch (Exception e)
             {

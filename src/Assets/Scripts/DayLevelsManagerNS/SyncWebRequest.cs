@@ -37,18 +37,13 @@ namespace Assets.Scripts.DayLevelsManagerNS {
     private void Callback(object state) {
       WebResponse response = _request.EndGetResponse(_result);
 
-      var size = response.ContentLength;
-      byte[] data = new byte[size];
+      var data = new MemoryStream();
 
       using(Stream stream = response.GetResponseStream()) {
-        int offset = 0;
-        int read;
-        while(offset < data.Length && (read = stream.Read(data, offset, data.Length - offset)) > 0) {
-          offset += read;
-        }
+        stream.CopyTo(data);
       }
 
-      _data = data;
+      _data = data.ToArray();
     }
   }
 }

@@ -39,13 +39,13 @@ namespace Assets.Scripts.DownloadManagerNS
         private void Callback(object state)
         {
             var resp = _request.EndGetResponse(_result);
-            var data = new byte[resp.ContentLength];
+            var data = new MemoryStream();
 
             using (var stream = resp.GetResponseStream())
             {
-                stream.Read(data, 0, data.Length);
+                stream.CopyTo(data);
             }
-            _data = data;
+            _data = data.ToArray();
         }
     }
 
@@ -192,8 +192,14 @@ namespace Assets.Scripts.DownloadManagerNS
             Thread.Sleep(5000); // ждем пока полностью скачается файл
             if (File.Exists(DownloadManager.AppDataPath + "//" + RES_updateressname))
             {
-                
-                ResUpdate.Run(DownloadManager.AppDataPath + "//" + RES_updateressname);
+                try
+                {
+                    ResUpdate.Run(DownloadManager.AppDataPath + "//" + RES_updateressname);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.Log("Exception ResUpdate: " + e);
+                }
             }
             
         }
