@@ -14,10 +14,9 @@ public class LazerGameObj : MonoBehaviour
     private LazerPort[] _ownPorts;
 
     /// <summary>
-    /// This field initializer runs during construction, where NameToLayer is not reliably callable
-    /// in Unity.
+    /// Looked up in Start, since the engine refuses NameToLayer while a component is constructed.
     /// </summary>
-    public int LayerLaserMask = LayerMask.NameToLayer("SpriteLazerAction");
+    public int LayerLaserMask;
 
     private SpriteRenderer _inactive;
     private SpriteRenderer _active;
@@ -115,6 +114,7 @@ public class LazerGameObj : MonoBehaviour
     {
         // Ports are built here, after the renderers and collider size are read; until then Ports
         // is null.
+        LayerLaserMask = LayerMask.NameToLayer("SpriteLazerAction");
         gameObject.layer = LayerLaserMask;
         _active = GetSpriteRenderer("NotRotatedElements/ElemForegroundActive");
         _inactive = GetSpriteRenderer("NotRotatedElements/ElemForegroundInactive");

@@ -145,10 +145,8 @@ public class LazerPort
         var localHeight = -_ray2.GetComponent<SpriteRenderer>().sprite.bounds.size.y * _ownObj.transform.localScale.y * _ownObj.transform.parent.transform.localScale.y;
         var distRatio = (new Vector2(target.x, target.y) - new Vector2(_ray2.transform.position.x, _ray2.transform.position.y)).magnitude / localHeight;
         _ray2.transform.localScale = new Vector3(_ray2.transform.localScale.x, distRatio, _ray2.transform.localScale.z);
-        // This uses the main collision sprite, not _rayCollision2, so the primary hit marker is
-        // moved.
-        _rayCollision.GetComponent<SpriteRenderer>().enabled = showCoollision;
-        _rayCollision.transform.position = target;
+        _rayCollision2.GetComponent<SpriteRenderer>().enabled = showCoollision;
+        _rayCollision2.transform.position = target;
     }
 	
 	public void On(Vector3 target, bool showCoollision)

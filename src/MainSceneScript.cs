@@ -83,9 +83,9 @@ public class MainSceneScript : MonoBehaviour
         }
         public void EndMoving(bool isFinished)
         {
+            MoveIsEnded = true;
             if (moveEndedCallback != null)
                 moveEndedCallback(isFinished);
-            MoveIsEnded = true;
         }
     }
 
@@ -353,7 +353,7 @@ public class MainSceneScript : MonoBehaviour
               // The collider is given in the sprite's own space, so the cell size is divided by
               // the scale. The larger side is used to make the collider square.
               float size1 = CellSize * sizeX / m_ScaleX;
-              float size2 = YInversion * CellSize * sizeY / m_ScaleY;
+              float size2 = CellSize * sizeY / m_ScaleY;
 
               float newValue = (size1 > size2) ? size1 : size2;
               newValue *= 1f;
@@ -382,7 +382,7 @@ public class MainSceneScript : MonoBehaviour
         float scale = BackgroundCellSize / spriteSizeInPx;
         
         // Moves the sprite 5 units toward the camera on z so that it draws in front of the cells.
-        sprite.transform.localPosition = new Vector3(CellSize * x + CellSize / 2.0f, CellSize * y + CellSize / 2.0f, sprite.transform.localPosition.z - 5);
+        sprite.transform.localPosition = new Vector3(CellSize * x + CellSize / 2.0f, YInversion * (CellSize * y + CellSize / 2.0f), sprite.transform.localPosition.z - 5);
         sprite.transform.eulerAngles = new Vector3(0, 0, angle);
         sprite.transform.localScale = new Vector3(scale, scale, 1f);
     }
@@ -402,16 +402,17 @@ public class MainSceneScript : MonoBehaviour
         else if (cell.y >= FieldRows)
             cell.y = FieldRows - 1;
         
-        Vector3 buttonPos = transform.TransformPoint(cell.x * CellSize + CellSize / 2f, cell.y * CellSize + CellSize / 2f, mousePos.z);
+        Vector3 buttonPos = transform.TransformPoint(cell.x * CellSize + CellSize / 2f, YInversion * (cell.y * CellSize + CellSize / 2f), mousePos.z);
         return new Vector3(buttonPos.x, buttonPos.y, buttonPos.z);
     }
     
     public Vector2 FindCell(Vector3 screenPosition)
     {
         screenPosition = transform.InverseTransformPoint(screenPosition);  // Перевод из мировых координат в локальные
-        // Uses Floor, so points left of or below the origin give negative indices rather than 0.
+        // Uses Floor, so points before the first column or row give negative indices rather than 0;
+        // rows run along YInversion, as DrawSpriteInCell places them.
         float cellX = Mathf.Floor(screenPosition.x * FieldCols / GameFieldSizeInUnitsX);
-        float cellY = Mathf.Floor(screenPosition.y * FieldRows / GameFieldSizeInUnitsY);
+        float cellY = Mathf.Floor(YInversion * screenPosition.y * FieldRows / GameFieldSizeInUnitsY);
         return new Vector2(cellX, cellY);
     }
 
@@ -439,9 +440,9 @@ public class MainSceneScript : MonoBehaviour
     {
         foreach (MovingObject movingObject in movingObjects)
         {
-            if (movingObject.gameObject == gameObject)
+            if (movingObject.gameObject == gameObject && !movingObject.MoveIsEnded)
             {
-                // Only the first matching entry is ended. It is removed from the list in the next
+                // Only the first matching live entry is ended. It is removed from the list in the next
                 // Update.
                 movingObject.EndMoving(isFinished: false);
                 return;
@@ -451,10 +452,10 @@ public class MainSceneScript : MonoBehaviour
 
     private void Update()
     {
-        // Finished entries are collected and removed after the loop, because removing them during
-        // the foreach would throw.
+        // Finished entries are collected and removed after the loop. The loop runs over a copy,
+        // because a move-ended callback may start another movement.
         List<MovingObject> endedMoving = null;
-        foreach (MovingObject movingObject in movingObjects)
+        foreach (MovingObject movingObject in movingObjects.ToArray())
         {
             if (!movingObject.MoveIsEnded)
                 movingObject.MoveToOneStep();

@@ -28,11 +28,11 @@ public class RotateByButtonAction : MonoBehaviour
     {
         if (buttonActionIndex == ButtonIndex)
         {
-            int add = RotateClockwise ? -90 : 90;
+            int add = RotateClockwise ? 90 : -90;
             CurrentAngle += add;
 
             // Negated so that a positive CurrentAngle turns the piece clockwise on screen.
-            // Example: two clockwise presses give -180.
+            // Example: two clockwise presses give a z angle of -180.
             transform.eulerAngles = new Vector3(0, 0, -CurrentAngle);
             
             GameField.UpdateGameObjectSpritesByAngle(gameObject, CurrentAngle);

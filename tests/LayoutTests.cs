@@ -134,6 +134,12 @@ public class LayoutTests : GameTest
         Assert.Equal(new Vector2(-1, 6), scene.FindCell(t.TransformPoint(-0.5f * cell, 6.5f * cell, 0)));
         Near(t.TransformPoint(8.5f * cell, 0.5f * cell, 0), scene.GetCellPosition(new Vector3(5, -5, 0)));
         Near(t.TransformPoint(0.5f * cell, 5.5f * cell, 0), scene.GetCellPosition(new Vector3(-5, 5, 0)));
+
+        // On a portrait screen the rows run down the scene's y.
+        scene = Scene(800, 1280, MainSceneScript.BackgroundPlacement.Height);
+        t = scene.transform;
+        Assert.Equal(new Vector2(3, 2), scene.FindCell(t.TransformPoint(3.5f * cell, -2.5f * cell, 0)));
+        Near(t.TransformPoint(3.5f * cell, -2.5f * cell, 0), scene.GetCellPosition(t.TransformPoint(3.5f * cell, -2.5f * cell, 0)));
     }
 
     [Fact]
@@ -150,11 +156,19 @@ public class LayoutTests : GameTest
         Near(new Vector3(0.3f, 0), a.transform.position);
         scene.StopMoving(b);
         scene.MoveInDirection(a, new Vector3(0, -1, 0), 0.3f, f => ends.Add("a2" + f));
+        scene.MoveInDirection(a, new Vector3(0, -1, 0), 0.3f, f => ends.Add("a3" + f));
         EngineHost.Frames(5);
 
-        Assert.Equal(new[] { "bFalse", "aFalse", "a2True" }, ends);
+        Assert.Equal(new[] { "bFalse", "aFalse", "a2False", "a3True" }, ends);
         Near(new Vector3(0.3f, -1), a.transform.position);
         Near(new Vector3(0, 0.3f), b.transform.position);
+
+        // A move that ends can start the next one.
+        scene.MoveInDirection(b, new Vector3(1, 0, 0), 0.3f, f => { ends.Add("b2" + f); if (f) scene.MoveInDirection(b, new Vector3(0, 1, 0), 0.3f); });
+        EngineHost.Frames(8);
+        Assert.Equal("b2True", ends[4]);
+        Assert.Equal(5, ends.Count);
+        Near(new Vector3(1, 1.3f), b.transform.position);
     }
 
     [Fact]

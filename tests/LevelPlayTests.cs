@@ -100,6 +100,7 @@ public class BoardTests : GameTest
         Tap(3, 0);
 
         Assert.Equal(360, mirror.Rotation);
+        Assert.Equal(LayerMask.NameToLayer("SpriteLazerAction"), mirror.gameObject.layer);
         Assert.Equal("mirror_shadow_default", shadow.sprite.name);
         Assert.Contains(mirror.Ports, p => p.Direction == new Vector2(0, 1));
         Assert.Equal(1, PieceAt(3, 3).IncomigLazers);

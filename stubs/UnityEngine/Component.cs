@@ -11,6 +11,22 @@ namespace UnityEngine
         internal bool awoken;
         internal bool started;
 
+        /// <summary>How many components are being constructed on this thread: the engine refuses some calls then.</summary>
+        [ThreadStatic] internal static int constructing;
+
+        internal static Component Construct(Type type)
+        {
+            constructing++;
+            try
+            {
+                return (Component)Activator.CreateInstance(type, true);
+            }
+            finally
+            {
+                constructing--;
+            }
+        }
+
         public GameObject gameObject
         {
             get { return go; }

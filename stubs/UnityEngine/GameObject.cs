@@ -85,7 +85,7 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
-            var c = (Component)Activator.CreateInstance(componentType, true);
+            var c = Component.Construct(componentType);
             c.gameObject = this;
             components.Add(c);
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))

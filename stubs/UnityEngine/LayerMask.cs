@@ -25,6 +25,8 @@ namespace UnityEngine
 
         public static int NameToLayer(string layerName)
         {
+            if (Component.constructing > 0)
+                throw new UnityException("NameToLayer may not be called while a component is constructed; call it in Awake or Start.");
             int layer;
             return layerName != null && layers.TryGetValue(layerName, out layer) ? layer : -1;
         }

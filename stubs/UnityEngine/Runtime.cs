@@ -398,7 +398,7 @@ namespace UnityEngine
         private static Component CloneComponent(Component c)
         {
             var type = c.GetType();
-            var nc = (Component)Activator.CreateInstance(type, true);
+            var nc = Component.Construct(type);
             foreach (var f in Fields(type))
             {
                 if (f.IsInitOnly && f.FieldType.IsGenericType)
