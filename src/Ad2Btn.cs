@@ -22,6 +22,8 @@ public class Ad2Btn : MonoBehaviour
 
     void OnMouseUp()
     {
+        if (!Utils.CheckHitThisCollider(this))
+            return;
         _soundScript.Play("click");
         // The click flag is keyed by the ad's file name.
         PlayerPrefs.SetInt(AdConf.name, 1);

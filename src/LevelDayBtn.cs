@@ -93,11 +93,12 @@ public class LevelDayBtn : MonoBehaviour, IChapter
     }
     
     /// <summary>
-    /// Resets the title color every frame, so the orange press color is only kept until the next
-    /// frame.
+    /// Resets the title color every frame but while the mouse is held, so the orange press color
+    /// stays until the release.
     /// </summary>
     void Update()
     {
-        Refresh();
+        if (!Input.GetMouseButton(0))
+            Refresh();
     }
 }

@@ -2,7 +2,8 @@ using Assets.Scripts.Common;
 using UnityEngine;
 
 /// <summary>
-/// Play button for one level; indexes outside zero to twenty are hidden and ignore input.
+/// Play button for one level; indexes outside zero to twenty or past the chapter's levels are hidden
+/// and ignore input.
 /// </summary>
 public class LevelMenuScript : MonoBehaviour
 {
@@ -24,7 +25,7 @@ public class LevelMenuScript : MonoBehaviour
     private bool _isLocked;
     void Start()
     {
-        // Only a button in range (0 to 20) has a level; one in range past the level list still fails here.
+        // Only a button in range has a level.
         if (IsValidLevelIndex())
         {
             _level = LevelsManager.Instance.GetLevels(SceneSharingInfo.CurrentChapter)[btnNumLevel];
@@ -83,8 +84,10 @@ public class LevelMenuScript : MonoBehaviour
         else
         {
             this.renderer.enabled = false;
-            // Unlike the branch above, conn is not checked for null here.
-            conn.renderer.enabled = false;
+            if (conn != null)
+            {
+                conn.renderer.enabled = false;
+            }
         }
     }
 
@@ -125,8 +128,8 @@ public class LevelMenuScript : MonoBehaviour
 
     private bool IsValidLevelIndex()
     {
-        // Valid range is 0 to 20 inclusive.
-        return !(btnNumLevel < 0 || btnNumLevel > 20);
+        // Valid range is 0 to 20 inclusive, within the chapter's level list.
+        return !(btnNumLevel < 0 || btnNumLevel > 20) && btnNumLevel < LevelsManager.Instance.GetLevels(SceneSharingInfo.CurrentChapter).Length;
     }
 
     Sprite GetPlaySprite(bool isPressed)

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Like button whose pressed sprite flips on every press, not only while held.
+/// Like button whose pressed sprite flips on every tap released over it, with the like panel.
 /// </summary>
 public class LikeBtn : MonoBehaviour
 {
@@ -22,15 +22,13 @@ public class LikeBtn : MonoBehaviour
 	void OnMouseDown()
 	{
 		_soundScript.Play("click");
-		pressed = !pressed;
-		spriteRenderer.ChangeSprite<LikeSpritesEnum>(pressed ? LikeSpritesEnum.like_button_p : LikeSpritesEnum.like_button);
 	}
 
 	void OnMouseUp()
 	{
 		if (!this.CheckHitThisCollider()) return;
-		// Runs only when the release is inside this collider, but the sprite has already been
-		// toggled.
+		pressed = !pressed;
+		spriteRenderer.ChangeSprite<LikeSpritesEnum>(pressed ? LikeSpritesEnum.like_button_p : LikeSpritesEnum.like_button);
 		SceneChange.ShowOrHideLike();
 	}
 }

@@ -32,8 +32,8 @@ public class PurchaseItems : MonoBehaviour {
     bool IsUnlocked()
     {
         Func<bool> isUnlocked;
-        // A number missing from the table throws, so -1 must be caught by the mouse handlers
-        // before IsUnlocked is called.
+        // A number missing from the table throws, so -1 must be caught by Start and the mouse
+        // handlers before IsUnlocked is called.
         if (buttonAvailable.TryGetValue(numberOfButton, out isUnlocked)) {
             return isUnlocked.Invoke();
         } else {
@@ -55,7 +55,7 @@ public class PurchaseItems : MonoBehaviour {
         }
 
         // Owned chapters show the disabled sprite, with button 0 using the wide bundle sprite.
-        if (IsUnlocked()) {
+        if (numberOfButton != -1 && IsUnlocked()) {
             switch (numberOfButton) {
                 case 0: Utils.ChangeSprite(spriteRenderer, PurchaseItemsSpritesEnum.donate_all_button_dis);
                 break;

@@ -264,11 +264,11 @@ internal static class SceneChange
       }
       else if (SceneSharingInfo.CurrentChapter == ChapterId.Day)
       {
-         // This has no return, so on days 1, 10, 15 and 25 an ad or win-menu load follows the rate
-         // scene load in the same call.
+         // The rating is asked first; its scene's exit leads on to the adverts.
          if (!PlayerPrefs.HasKey("WasRatingQuestion"))
          {
             SceneChange.FromDayLevelToWinChapter();
+            return;
          }
          // Days 1 and 15 show the Hard ad once and days 10 and 25 show the Box ad once.
          if (SceneSharingInfo.ChosenDate.Day == 1 ||
@@ -419,7 +419,9 @@ internal static class SceneChange
    
    public static void FromLikeToScene()
    {
-      var obj = GameObject.Find("null");
+      var obj = GameObject.Find("LikeScene");
+      if (obj != null)
+         Object.DestroyObject(obj);
       SetAllCollidersEnable(true);
    }
 

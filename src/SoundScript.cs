@@ -111,7 +111,15 @@ public class SoundScript : MonoBehaviour
 
    public void PlayMenuTheme()
    {
-      PlayLevelTheme();
+      if (_backgroundMusic.clip == _menuTheme)
+      {
+         return;
+      }
+
+      _backgroundMusic.Stop();
+      _backgroundMusic.clip = _menuTheme;
+      _backgroundMusic.loop = true;
+      _backgroundMusic.Play();
    }
 
    public void PlayWinTheme()

@@ -91,7 +91,7 @@ public class MenuTests : GameTest
         MainMenu(AllButDay);
 
         Assert.Equal("12", TextOf("StatusPanel/CrystalCount"));
-        Assert.True(LoggedLine("AudioSource.Play level-theme"));
+        Assert.True(LoggedLine("AudioSource.Play music_menu"));
         Assert.Equal(1, PlayerPrefs.GetInt("SocialSignInTry"));
         Assert.False(SceneSharingInfo.ReturnToMainMenuFromGame);
         Assert.False(LoggedLine("глав"));
@@ -275,10 +275,10 @@ public class MenuTests : GameTest
         Camera();
         foreach (var name in new[] { "SpriteLock", "SpritePlay", "SpritePlayPressed", "SpritePlayNext", "SpritePlayNextPressed" })
             Build(name, null, g => g.AddComponent<SpriteRenderer>().sprite = Named(name));
-        foreach (var n in new[] { 2, 19, 21 })
+        foreach (var n in new[] { 2, 19, 20, 21 })
             Button("Play" + n, null, n % 5 - 2, 0, b =>
             {
-                var conn = Build("Conn" + n, null, c => c.AddComponent<SpriteRenderer>().enabled = n == 21);
+                var conn = Build("Conn" + n, null, c => c.AddComponent<SpriteRenderer>().enabled = n >= 20);
                 var play = b.AddComponent<LevelMenuScript>();
                 play.btnNumLevel = n;
                 play.conn = conn;
@@ -290,6 +290,11 @@ public class MenuTests : GameTest
         Assert.True(GameObject.Find("Conn2").renderer.enabled && GameObject.Find("Conn19").renderer.enabled);
         Assert.False(GameObject.Find("Play21").renderer.enabled);
         Assert.False(GameObject.Find("Conn21").renderer.enabled);
+        // Past the chapter's twenty levels: hidden, and a tap starts nothing.
+        Assert.False(GameObject.Find("Play20").renderer.enabled || GameObject.Find("Conn20").renderer.enabled);
+        EngineHost.Click(GameObject.Find("Play20"));
+        EngineHost.Frames(5);
+        Assert.Empty(EngineHost.LoadedLevels);
 
         EngineHost.Click(GameObject.Find("Play19"));
         EngineHost.Frames(5);

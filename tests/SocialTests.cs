@@ -224,7 +224,9 @@ public class SocialTests : GameTest, IDisposable
         Assert.False(button.GetComponent<BoxCollider2D>().enabled);
         Assert.Equal(new[] { "+Like", "+Like" }, LoadedLevels);
         SceneChange.FromLikeToScene();
+        Frame();
         Assert.True(button.GetComponent<BoxCollider2D>().enabled);
+        Assert.Null(GameObject.Find("LikeScene"));
     }
 
     static void RateScene(State state)

@@ -278,6 +278,7 @@ public class WinFlowTests : GameTest
     {
         Assert.Equal("rate", WinDay(5));
         Assert.Equal(RateScene.RateSceneStateEnum.rating_without_hints, RateScene.RateSceneState);
+        Assert.Equal("rate", WinDay(1));
         PlayerPrefs.SetInt("WasRatingQuestion", 1); // what the rate scene keeps once it asked
         Assert.Equal("LevelsWithHint", WinDay(5));
 
