@@ -39,7 +39,11 @@ namespace Assets.Scripts.DayLevelsManagerNS {
       DownloadLevel(GetUpdateLevelLink(), LEVEL_updatelevelsname);
 
       if(File.Exists(AppDataPath + "//" + LEVEL_updatelevelsname)) {
-        DayLevelsUpdate.Run(AppDataPath + "//" + LEVEL_updatelevelsname);
+        try {
+          DayLevelsUpdate.Run(AppDataPath + "//" + LEVEL_updatelevelsname);
+        } catch(Exception ex) {
+          Debug.Log("Exception DayLevelsUpdate: " + ex);
+        }
       }
     }
 
